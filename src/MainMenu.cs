@@ -132,7 +132,7 @@ public class MainMenu : MonoBehaviour
        yield return new WaitForSeconds(2.1f);
        if (PlayerPrefs.GetInt("sound") != 0)
        {
-          
+          audio.Play();
        }
 
     }
@@ -287,6 +287,8 @@ public class MainMenu : MonoBehaviour
             DisableButtons();
 
             Settings_PopUp.SetActiveRecursively(true);
+            sound_on.onEnableAgain();
+            sound_off.onEnableAgain();
         }
     }
 

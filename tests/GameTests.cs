@@ -90,6 +90,8 @@ public class GameTests
         Assert.Equal(2, AppLovin.asked.Count(a => a == "SDK key YOUR_APPLOVIN_SDK_KEY"));
         Assert.Equal(2, AdmobAd.asked.Count);
         Assert.Single(GameObject.FindGameObjectsWithTag("soundcontroller"));
+        Play("wait 3");
+        Assert.Equal(0, Named("MainMenu").GetComponent<AudioSource>().plays); // no intro sound while sound is off
     }
 
     [Fact]
@@ -190,16 +192,21 @@ public class GameTests
     }
 
     [Fact]
-    public void SoundButtonsSwitchEachOtherSaveAndMuteTheMusic()
+    public void SoundButtonsSwitchSaveMuteTheMusicAndShowRightOnReopening()
     {
         var music = Named("AdsObject").GetComponent<AudioSource>();
         Assert.True(music.mute);
-        Play("send MainMenu SettingsClick", "send sound_off OnClick");
+        Play("send MainMenu SettingsClick");
+        Assert.True(Shown("sound_off"));
+        Assert.False(Shown("sound_on"));
+        Play("send sound_off OnClick", "wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("sound"));
         Assert.False(music.mute);
+        Assert.Equal(1, Named("MainMenu").GetComponent<AudioSource>().plays); // the intro sound
+
+        Play("send MainMenu CloseButtonClick", "send MainMenu SettingsClick");
         Assert.True(Shown("sound_on"));
         Assert.False(Shown("sound_off"));
-
         Play("send sound_on OnClick");
         Assert.Equal(0, PlayerPrefs.GetInt("sound"));
         Assert.True(music.mute);
