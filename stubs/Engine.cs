@@ -133,10 +133,8 @@ namespace UnityEngine
             return method?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, arguments, null);
         }
 
-        public void StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
         /// Runs the coroutine at once up to its first yield; the frame loop resumes it.
-        public void StartCoroutine(string methodName, object value)
+        public void StartCoroutine(string methodName, object value = null)
         {
             var routine = new Routine { steps = (IEnumerator)Call(methodName, value) };
             routine.Step();
