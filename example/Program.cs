@@ -98,10 +98,12 @@ public static class Host
         Frame();
     }
 
+    public static GameObject NewestBall() => Engine.scene.Last(o => o.GetComponent<BallScript>() != null);
+
     /// The physics engine's report that the newest ball touched the object with this tag.
     static void Hit(string tag)
     {
-        var ball = Engine.scene.Last(o => o.GetComponent<BallScript>() != null);
+        var ball = NewestBall();
         var target = GameObject.FindGameObjectsWithTag(tag).First();
         if (tag == "ScoreTrigger")
             ball.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());

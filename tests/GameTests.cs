@@ -38,7 +38,7 @@ public class GameTests
     static bool Shown(string name) => GameObject.Find(name) != null;
     static string Label(string name) => Named(name).GetComponent<UILabel>().text;
     static string Sprite(string name) => Named(name).GetComponent<UISprite>().spriteName;
-    static GameObject Ball() => Engine.scene.Last(o => o.GetComponent<BallScript>() != null);
+    static GameObject Ball() => Host.NewestBall();
 
     static void AssertButtonsEnabled(bool enabled) =>
         Assert.All(Named("Buttons_Panel").GetComponentsInChildren<BoxCollider>(), c => Assert.Equal(enabled, c.enabled));
