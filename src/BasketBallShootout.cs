@@ -232,6 +232,7 @@ public class BasketBallShootout : MonoBehaviour
     {
         isPause = true;
         pausePopUp.SetActiveRecursively(true);
+        Time.timeScale = 0;
     }
     void PauseResumeClick()
     {
